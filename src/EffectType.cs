@@ -1,0 +1,2 @@
+// The timed statuses an enemy can carry.
+public enum EffectType { Freeze, Burn }
