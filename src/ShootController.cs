@@ -49,6 +49,7 @@ public class ShootController : MonoBehaviour
 
         GameObject bullet = Instantiate(currentWeapon.bulletPrefab, transform.position, rotation);
         bullet.GetComponent<BulletController>().damage = currentWeapon.damage;
+        audioSource.PlayOneShot(currentWeapon.shootSound);
         // Blocks shooting until FireRate waits fireRate seconds.
         canShoot = false;
         StartCoroutine(FireRate());
