@@ -76,7 +76,7 @@ static void Status()
     foreach (var enemy in roots.Select(o => o.GetComponent<EnemyStats>()).Where(e => e != null))
     {
         var effects = enemy.effects;
-        Print($"enemy {enemy.transform.position}  health {enemy.health:F1}  bar {(enemy.healthBar.gameObject.activeSelf ? enemy.healthBar.value.ToString("F2") : "hidden")}"
+        Print($"enemy {enemy.transform.position}  health {enemy.health:F1}  bar {(enemy.healthBar.gameObject.activeSelf ? enemy.healthBar.value.ToString("F2") + " facing " + enemy.healthBar.transform.rotation.eulerAngles : "hidden")}"
             + $"  {enemy.GetComponent<Renderer>().material.name}  freeze {effects?[EffectType.Freeze].duration ?? 0:F2}  burn {effects?[EffectType.Burn].duration ?? 0:F2}"
             + (enemy.GetComponent<EnemyMovement>().isLunging ? "  lunging" : ""));
     }
