@@ -71,7 +71,8 @@ static void Status()
         var weapon = head.Find(hand).GetComponent<ShootController>().currentWeapon;
         Print($"{hand} {weapon?.gameObject.name} clip {weapon?.currentClipSize}/{weapon?.clipSize}");
     }
-    Print($"camera {Camera.main.transform.position}");
+    var camera = Camera.main.gameObject;
+    Print($"camera {camera.transform.position}");
     var roots = Engine.objects.Where(o => o.transform.parent == null).ToList();
     foreach (var enemy in roots.Select(o => o.GetComponent<EnemyStats>()).Where(e => e != null))
     {
@@ -80,7 +81,7 @@ static void Status()
             + $"  {enemy.GetComponent<Renderer>().material.name}  freeze {effects?[EffectType.Freeze].duration ?? 0:F2}  burn {effects?[EffectType.Burn].duration ?? 0:F2}"
             + (enemy.GetComponent<EnemyMovement>().isLunging ? "  lunging" : ""));
     }
-    var others = roots.Where(o => o != player && o != Camera.main.gameObject && o.GetComponent<EnemyStats>() == null);
+    var others = roots.Where(o => o != player && o != camera && o.GetComponent<EnemyStats>() == null);
     Print("others: " + string.Join(", ", others.GroupBy(o => o.name).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
 }
 
