@@ -114,8 +114,8 @@ public class EnemyMovement : MonoBehaviour
         {
             enemyRB.MovePosition(enemyRB.position + lungeDirection * lungeSpeed * Time.fixedDeltaTime);
             timer += Time.fixedDeltaTime;
-            // The loop yields once per rendered frame but advances by fixedDeltaTime each step.
-            yield return null;
+            // One step a physics update, so each MovePosition is applied before the next.
+            yield return new WaitForFixedUpdate();
         }
 
         // Restore visuals after lunge

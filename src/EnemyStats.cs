@@ -78,6 +78,7 @@ public class EnemyStats : MonoBehaviour
         }  
         else if (effects[EffectType.Burn].duration > 0)
         {
+            GetComponent<Renderer>().material = normal;
             // Burn deals 15 damage per second.
             TakeDamage(15 * Time.deltaTime);
         }

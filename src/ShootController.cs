@@ -22,6 +22,11 @@ public class ShootController : MonoBehaviour
 
     void Update()
     {
+        if (currentWeapon == null)
+        {
+            return;
+        }
+
         // Attempt to shoot
         if (Input.GetKey(shootInput) && canShoot && currentWeapon.currentClipSize > 0 && !reloading)
         {

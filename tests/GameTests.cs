@@ -237,6 +237,17 @@ public class GameTests
         Assert.False(enemy.isLunging);
         Step(60);
         Assert.True(enemy.isLunging);
+
+        // At 144 frames a second the lunge still covers its distance.
+        Play();
+        Time.frameTime = 1 / 144f;
+        enemy = Enemy(0, 3.9f).GetComponent<EnemyMovement>();
+        Step(30);
+        while (enemy.isLunging)
+        {
+            Step(1);
+        }
+        Assert.True(enemy.transform.position.z < 1);
     }
 
     [Fact]

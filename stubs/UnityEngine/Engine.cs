@@ -36,6 +36,7 @@ namespace UnityEngine
             touching.Clear();
             Time.time = 0;
             Time.timeScale = 1;
+            Time.frameTime = 0.02f;
             fixedTime = 0;
             frame = 0;
             Input.Reset();
@@ -66,18 +67,14 @@ namespace UnityEngine
                 foreach (var body in Active<Rigidbody>())
                 {
                     body.linearVelocity = body.linearVelocity * (1 / (1 + Time.fixedDeltaTime * body.linearDamping));
-                    body.position = body.position + body.linearVelocity * Time.fixedDeltaTime;
+                    body.position = (body.moveTarget ?? body.position) + body.linearVelocity * Time.fixedDeltaTime;
+                    body.moveTarget = null;
                 }
                 Contacts();
+                Resume(r => r.body.Current is WaitForFixedUpdate);
             }
             Call("Update");
-            foreach (var routine in routines.ToList())
-            {
-                if (!routine.owner.gameObject.inScene || frame >= routine.resumeFrame && Time.time >= routine.resumeTime && !Advance(routine))
-                {
-                    routines.Remove(routine);
-                }
-            }
+            Resume(r => !(r.body.Current is WaitForFixedUpdate) && frame >= r.resumeFrame && Time.time >= r.resumeTime);
             Call("LateUpdate");
             foreach (var due in destroys.Where(d => d.time <= Time.time).ToList())
             {
@@ -86,6 +83,18 @@ namespace UnityEngine
             }
             Time.time += Time.deltaTime;
             frame++;
+        }
+
+        // Coroutines that are due go on to their next yield; those that end or lost their object are dropped.
+        static void Resume(System.Func<Routine, bool> due)
+        {
+            foreach (var routine in routines.ToList())
+            {
+                if (!routine.owner.gameObject.inScene || due(routine) && !Advance(routine))
+                {
+                    routines.Remove(routine);
+                }
+            }
         }
 
         internal static IEnumerable<GameObject> ActiveObjects()
@@ -153,7 +162,8 @@ namespace UnityEngine
             }
         }
 
-        // A coroutine runs to its first yield at once; null waits a frame, WaitForSeconds scaled time.
+        // A coroutine runs to its first yield at once; null waits a frame, WaitForSeconds scaled time,
+        // WaitForFixedUpdate the next fixed step.
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
         {
             var routine = new Routine { owner = owner, body = body };

@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         public Vector3 linearVelocity;
         public float linearDamping;
+        internal Vector3? moveTarget;
 
         public Vector3 position
         {
@@ -17,9 +18,10 @@ namespace UnityEngine
             set { transform.position = value; }
         }
 
+        // The body gets there in the next fixed step; a later call before it replaces the target.
         public void MovePosition(Vector3 position)
         {
-            transform.position = position;
+            moveTarget = position;
         }
 
         public void AddForce(Vector3 force, ForceMode mode)

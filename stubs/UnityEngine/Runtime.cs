@@ -11,8 +11,9 @@ namespace UnityEngine
         public static float time;
         public static float fixedDeltaTime = 0.02f;
 
-        // A frame is 0.02 s of real time.
-        public static float deltaTime => 0.02f * timeScale;
+        // A frame is 0.02 s of real time unless the host sets another frame rate.
+        public static float frameTime = 0.02f;
+        public static float deltaTime => frameTime * timeScale;
     }
 
     public enum KeyCode { W, A, S, D, Space, E, F, R, Mouse0, Mouse1 }
@@ -143,6 +144,10 @@ namespace UnityEngine
         {
             System.Console.WriteLine("sound: " + clip.name);
         }
+    }
+
+    public class WaitForFixedUpdate
+    {
     }
 
     public class WaitForSeconds
