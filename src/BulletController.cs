@@ -21,7 +21,7 @@ public class BulletController : MonoBehaviour
 
             if (bulletType == BulletType.Electric)
             {
-                var obj = Instantiate(electricPrefab, transform.position, Quaternion.identity);
+                Instantiate(electricPrefab, transform.position, Quaternion.identity);
             }
             else if (bulletType == BulletType.Fire)
             {
