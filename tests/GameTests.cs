@@ -1,4 +1,4 @@
-// Tests of each job (J1 to J17) and the rules they rest on, played through the example's scene.
+// Tests of each job and the rules they rest on, played through the example's scene.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -50,7 +50,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J01_OpensPausedAndSpaceClosesTheWeaponScreenOnce()
+    public void OpensPausedAndSpaceClosesTheWeaponScreenOnce()
     {
         Build();
         Step(1);
@@ -66,7 +66,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J02_ButtonsEquipTheirHandAndMoveTheHighlight()
+    public void ButtonsEquipTheirHandAndMoveTheHighlight()
     {
         Build();
         Find("LauncherButton").transform.Find("Selected").gameObject.name = "Unused";
@@ -89,7 +89,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J03_WasdMovesTheLegsFollowAndTheHeadAimsAtTheMouse()
+    public void WasdMovesTheLegsFollowAndTheHeadAimsAtTheMouse()
     {
         Play();
         Input.mousePosition = new Vector3(623, 309, 0);
@@ -102,7 +102,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J04_CameraKeepsItsOffset()
+    public void CameraKeepsItsOffset()
     {
         Play();
         Step(20, KeyCode.D);
@@ -110,7 +110,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J05_DashSpendsAChargeAndRefills()
+    public void DashSpendsAChargeAndRefills()
     {
         Play();
         var dash = Find("Player").GetComponent<Dash>();
@@ -127,7 +127,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J06_HoldingFireShootsWithSoundAndRKeyReloadsAfterOneSecond()
+    public void HoldingFireShootsWithSoundAndRKeyReloadsAfterOneSecond()
     {
         Play();
         Step(10, KeyCode.Mouse0);
@@ -148,7 +148,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J07_BulletsDamagePierceAndEndInTheirEffect()
+    public void BulletsDamagePierceAndEndInTheirEffect()
     {
         Play();
         var first = Enemy(-0.4f, 3);
@@ -177,7 +177,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J08_EnemyHealthEffectsAndDeath()
+    public void EnemyHealthEffectsAndDeath()
     {
         Play();
         var enemy = Enemy(0, 20);
@@ -202,7 +202,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J09_SpawnsAtOnceAroundThePlayerAndAgainAfterTheDelay()
+    public void SpawnsAtOnceAroundThePlayerAndAgainAfterTheDelay()
     {
         Build();
         Step(1);
@@ -217,7 +217,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_EnemiesChaseLockOnTelegraphLungeAndCoolDown()
+    public void EnemiesChaseLockOnTelegraphLungeAndCoolDown()
     {
         Play();
         var enemy = Enemy(0, 4.2f).GetComponent<EnemyMovement>();
@@ -251,7 +251,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_LungingEnemiesHurtThePlayerAndDeathStopsTime()
+    public void LungingEnemiesHurtThePlayerAndDeathStopsTime()
     {
         Play();
         var stats = Find("Player").GetComponent<PlayerStats>();
@@ -268,7 +268,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_ShieldTakesHitsKnocksBackAndBreaks()
+    public void ShieldTakesHitsKnocksBackAndBreaks()
     {
         Play();
         var shield = Find("Shield").GetComponent<ShieldController>();
@@ -284,7 +284,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_ElectrocuteHopsToNearestUnhitEnemiesAndEnds()
+    public void ElectrocuteHopsToNearestUnhitEnemiesAndEnds()
     {
         Play();
         var first = Enemy(0, 5.5f);
@@ -305,7 +305,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J14_FreezeAreaFreezesOnlyEnemiesWithinItsRadius()
+    public void FreezeAreaFreezesOnlyEnemiesWithinItsRadius()
     {
         Play();
         var near = Enemy(4.5f, 0);
@@ -317,7 +317,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J15_ExplosionDamagesEnemiesInItsRadiusOnce()
+    public void ExplosionDamagesEnemiesInItsRadiusOnce()
     {
         Play();
         var near = Enemy(10, 12);
@@ -334,7 +334,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J16_HealthBarFacesTheCamera()
+    public void HealthBarFacesTheCamera()
     {
         Play();
         var enemy = Enemy(5, 10);
@@ -346,7 +346,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J17_BulletsAndEffectsAreRemovedAfterTheirDelay()
+    public void BulletsAndEffectsAreRemovedAfterTheirDelay()
     {
         Play();
         Step(1, KeyCode.Mouse0);
